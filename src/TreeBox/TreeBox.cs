@@ -4,7 +4,6 @@ namespace PribeVel.Controls.Trees
 	using System.Windows.Forms;
 	using System.ComponentModel;
 	using System.Drawing;
-	using System.Runtime.CompilerServices;
 
 
 	public enum CheckSource { Unknown, Mouse, Keyboard }
@@ -14,7 +13,6 @@ namespace PribeVel.Controls.Trees
 	public class TreeBox : TreeView
 	{
 		public delegate void CheckChangeHandler(object sender, TreeNode node, CheckSource source);
-		[method: MethodImpl(MethodImplOptions.Synchronized)]
 		public event CheckChangeHandler CheckChanged;
 
 
