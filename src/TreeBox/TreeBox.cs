@@ -48,8 +48,7 @@ namespace PribeVel.Controls.Trees
 			else
 				left = node.Bounds.Left - 16 - 1;
 
-			Rectangle rc = new Rectangle(left, node.Bounds.Top + (node.Bounds.Height - 16) / 2, 16, 16);
-			return rc;
+			return new Rectangle(left, node.Bounds.Top + (node.Bounds.Height - 16) / 2, 16, 16);
 		}
 
 		protected override void OnNodeMouseClick(TreeNodeMouseClickEventArgs e)
